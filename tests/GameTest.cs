@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test gets its own data dir and a new engine; the engine's state is static.</summary>
+public abstract class GameTest : IDisposable {
+	protected readonly string dataDir = Directory.CreateTempSubdirectory("quiz").FullName;
+
+	protected GameTest() {
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
+		Environment.SetEnvironmentVariable("NET_CHECK_URL", null);
+		Environment.SetEnvironmentVariable("HTTP_PROXY", null);
+		Application.platform = RuntimePlatform.Android;
+	}
+
+	/// <summary>Runs the commands in order and answers all they printed.</summary>
+	protected static string Run(params string[] commands) => string.Join("\n", commands.Select(Game.Run));
+
+	/// <summary>The line that look shows for the object at path, or null when it is not shown.</summary>
+	protected static string Line(string path) => Game.Run("look").Split('\n').FirstOrDefault(l => l == path || l.StartsWith(path + " "));
+
+	public virtual void Dispose() {
+		Engine.Reset();
+		Directory.Delete(dataDir, true);
+	}
+}
