@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +24,19 @@ public abstract class GameTest : IDisposable {
 
 	/// <summary>The line that look shows for the object at path, or null when it is not shown.</summary>
 	protected static string Line(string path) => Game.Run("look").Split('\n').FirstOrDefault(l => l == path || l.StartsWith(path + " "));
+
+	/// <summary>Starts with a saved profile (sent unless told) and waits for the menu.</summary>
+	protected void StartWithProfile(bool adsDisabled = false, bool sent = true) {
+		using (FileStream file = File.Create(Path.Combine(dataDir, "userData.dat")))
+			new BinaryFormatter().Serialize(file, new UserProfile.UserData { profileName = "ADA", profileAvatarID = 2, profileAdsDisabled = adsDisabled, profileSentOnline = sent });
+		Game.Start();
+		Run("wait 2");
+	}
+
+	protected UserProfile.UserData SavedProfile() {
+		using FileStream file = File.OpenRead(Path.Combine(dataDir, "userData.dat"));
+		return (UserProfile.UserData)new BinaryFormatter().Deserialize(file);
+	}
 
 	public virtual void Dispose() {
 		Engine.Reset();
