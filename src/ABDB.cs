@@ -46,6 +46,7 @@ public class ABHolder {
 		}
 
 		ABDownloading = true;
+		ABError = false;
 		while (!Caching.ready) {
 			yield return null;
 		}
@@ -55,6 +56,7 @@ public class ABHolder {
 			if (ABwww.error != null) {
 				ABDownloading = false;
 				ABError = true;
+				yield break;
 			}
 			ABDownloading = false;
 			AssetBundle bundle = ABwww.assetBundle;

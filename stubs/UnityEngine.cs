@@ -252,9 +252,6 @@ namespace UnityEngine {
 			frame++;
 			time = frame * FrameTime;
 			RunStarts();
-			WWW[] pending = requests.Where(r => !r.isDone).ToArray();
-			if (pending.Length > 0) System.Threading.Tasks.Task.WaitAll(pending.Select(r => r.task).ToArray(), 200);
-			requests.RemoveAll(r => r.isDone);
 			foreach (Routine r in routines.ToList()) {
 				if (!r.owner) r.done = true;
 				else if (!r.done && r.Ready()) r.Step();
@@ -265,6 +262,9 @@ namespace UnityEngine {
 					foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
 						if (b.enabled && !go.destroyed) Send(b, "LateUpdate");
 			keyDown = KeyCode.None;
+			// Requests in flight get up to 200 ms of real time a frame.
+			System.Threading.Tasks.Task.WaitAll(requests.Select(r => r.task).ToArray(), 200);
+			requests.RemoveAll(r => r.isDone);
 			if (pendingScene.HasValue) Load(pendingScene.Value);
 		}
 

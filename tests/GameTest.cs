@@ -10,6 +10,7 @@ using Xunit;
 /// <summary>Each test gets its own data dir and a new engine; the engine's state is static.</summary>
 public abstract class GameTest : IDisposable {
 	protected readonly string dataDir = Directory.CreateTempSubdirectory("quiz").FullName;
+	protected GameServer server;
 
 	protected GameTest() {
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
@@ -24,6 +25,13 @@ public abstract class GameTest : IDisposable {
 
 	/// <summary>The line that look shows for the object at path, or null when it is not shown.</summary>
 	protected static string Line(string path) => Game.Run("look").Split('\n').FirstOrDefault(l => l == path || l.StartsWith(path + " "));
+
+	/// <summary>Starts the game server on a free loopback port and points the network check and the proxy at it.</summary>
+	protected void Online() {
+		server = new GameServer(0).Start();
+		Environment.SetEnvironmentVariable("NET_CHECK_URL", "http://127.0.0.1:" + server.Port + "/check");
+		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + server.Port);
+	}
 
 	/// <summary>Starts with a saved profile (sent unless told) and waits for the menu.</summary>
 	protected void StartWithProfile(bool adsDisabled = false, bool sent = true) {
@@ -40,6 +48,7 @@ public abstract class GameTest : IDisposable {
 
 	public virtual void Dispose() {
 		Engine.Reset();
+		server?.Stop();
 		Directory.Delete(dataDir, true);
 	}
 }
