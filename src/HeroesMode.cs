@@ -132,7 +132,7 @@ public class HeroesMode : MonoBehaviour {
 
     void SetupHeroes() {
         myHeroesIndex = 0;
-        myHeroes = Controller.INSTANCE.GetComponent<HeroesDB>().heroes;
+        myHeroes = new List<Hero>(Controller.INSTANCE.GetComponent<HeroesDB>().heroes);
         ObjectShuffler.Shuffle(myHeroes);
         ProvideContent();
     }

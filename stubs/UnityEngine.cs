@@ -487,7 +487,8 @@ namespace UnityEngine.UI {
 	public class Image : Behaviour {
 		public Sprite sprite;
 		public Color color = Color.white;
-		public float fillAmount = 1f;
+		float fill = 1f;
+		public float fillAmount { get => fill; set => fill = Math.Clamp(value, 0f, 1f); }
 	}
 
 	public class Text : Behaviour {

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -27,8 +26,7 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void MenuShowsTheProfileTheModeListAndEachPacksProgressAndWipeQuits() {
-		using (FileStream file = File.Create(Path.Combine(dataDir, "quotesTwoPath.dat")))
-			new BinaryFormatter().Serialize(file, new QuotesMode.QuotesProfile { index = 4, quotes = new System.Collections.Generic.List<Quote>(new Quote[23]) });
+		Save("quotesTwoPath.dat", new QuotesMode.QuotesProfile { index = 4, quotes = new System.Collections.Generic.List<Quote>(new Quote[23]) });
 		StartWithProfile();
 		Assert.Equal("Menu/Avatar image=avatar_copperjack", Line("Menu/Avatar"));
 		Assert.Equal("Menu/Name text=\"ADA\"", Line("Menu/Name"));
