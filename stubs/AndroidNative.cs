@@ -5,7 +5,7 @@
 using System;
 using UnityEngine;
 
-public enum AndroidDialogResult { YES, NO, CLOSED }
+public enum AndroidDialogResult { YES, NO }
 
 public class AndroidDialog {
 	/// <summary>The dialog or message on screen, if any, as look shows it.</summary>

@@ -330,7 +330,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum KeyCode { None, Escape, Return }
+	public enum KeyCode { None, Escape }
 
 	public static class Input {
 		public static bool GetKeyDown(KeyCode key) => Engine.keyDown == key;
@@ -345,9 +345,9 @@ namespace UnityEngine {
 		public static int height => 1280;
 	}
 
-	public enum RuntimePlatform { WindowsEditor, WindowsPlayer, OSXEditor, LinuxPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { WindowsEditor, WindowsPlayer, Android, IPhonePlayer }
 
-	public enum SystemLanguage { English, Turkish, French, Spanish, German, Italian, Portuguese, Russian, Unknown }
+	public enum SystemLanguage { English, Turkish, French, Spanish, Unknown }
 
 	public static class Application {
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
@@ -370,10 +370,6 @@ namespace UnityEngine {
 				case "tr": return SystemLanguage.Turkish;
 				case "fr": return SystemLanguage.French;
 				case "es": return SystemLanguage.Spanish;
-				case "de": return SystemLanguage.German;
-				case "it": return SystemLanguage.Italian;
-				case "pt": return SystemLanguage.Portuguese;
-				case "ru": return SystemLanguage.Russian;
 				default: return SystemLanguage.Unknown;
 				}
 			}
@@ -413,7 +409,7 @@ namespace UnityEngine {
 		public static implicit operator Color32(Color c) => new Color32((byte)Math.Round(c.r * 255), (byte)Math.Round(c.g * 255), (byte)Math.Round(c.b * 255), (byte)Math.Round(c.a * 255));
 	}
 
-	public enum TextureFormat { RGB24, RGBA32 }
+	public enum TextureFormat { RGB24 }
 
 	/// <summary>A blank picture: its pixels exist only once they are set.</summary>
 	public class Texture2D : Object {
