@@ -325,7 +325,7 @@ public class HeroesMode : MonoBehaviour {
 
     void LoadHeroProfile() {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(Application.persistentDataPath + HERO_PROFILE_PATH, FileMode.Open);
+        using FileStream file = File.Open(Application.persistentDataPath + HERO_PROFILE_PATH, FileMode.Open);
         HeroProfile heroProfile = (HeroProfile)bf.Deserialize(file);
         file.Close();
 

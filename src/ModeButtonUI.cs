@@ -91,7 +91,7 @@ public class ModeButtonUI : MonoBehaviour {
 
 				AndroidDialog dialog = AndroidDialog.Create(title, commentOne + ABH.ABEstimateMB + commentTwo, buttonOne, buttonTwo);
 				dialog.ActionComplete += DownloadDialogResult;
-			} else if(Application.platform == RuntimePlatform.WindowsEditor){
+			} else if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer){
                 StartCoroutine(ABH.DownloadAndCache());
             }
 		}else{
@@ -127,7 +127,11 @@ public class ModeButtonUI : MonoBehaviour {
 			//cancel download
 			case AndroidDialogResult.NO:
 				myButton.interactable = true;
-				downloadText.text = originalText;
+				if(!hasGraphic){
+					downloadText.text = originalText;
+				} else {
+					myImage.fillAmount = 1;
+				}
 
 				mCUI.EnableButtons();
 				break;
@@ -194,7 +198,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.HeroesMode:
 				if (File.Exists(Application.persistentDataPath + "/heroProfile.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/heroProfile.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/heroProfile.dat", FileMode.Open);
 					HeroesMode.HeroProfile hp1 = (HeroesMode.HeroProfile)bf1.Deserialize(file1);
 					file1.Close();
 
@@ -215,7 +219,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.SkinsOne:
 				if (File.Exists(Application.persistentDataPath + "/skinsOnePath.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/skinsOnePath.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsOnePath.dat", FileMode.Open);
 					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
 					file1.Close();
 
@@ -235,7 +239,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.SkinsTwo:
 				if (File.Exists(Application.persistentDataPath + "/skinsTwoPath.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/skinsTwoPath.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsTwoPath.dat", FileMode.Open);
 					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
 					file1.Close();
 
@@ -255,7 +259,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.SkinsThree:
 				if (File.Exists(Application.persistentDataPath + "/skinsThreePath.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/skinsThreePath.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsThreePath.dat", FileMode.Open);
 					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
 					file1.Close();
 
@@ -275,7 +279,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.SkinsFour:
 				if (File.Exists(Application.persistentDataPath + "/skinsFourPath.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/skinsFourPath.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsFourPath.dat", FileMode.Open);
 					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
 					file1.Close();
 
@@ -295,7 +299,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.YOTR:
 				if (File.Exists(Application.persistentDataPath + "/skinsYOTR.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/skinsYOTR.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsYOTR.dat", FileMode.Open);
 					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
 					file1.Close();
 
@@ -315,7 +319,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.QuotesOne:
 				if (File.Exists(Application.persistentDataPath + "/quotesOnePath.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/quotesOnePath.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/quotesOnePath.dat", FileMode.Open);
 					QuotesMode.QuotesProfile qp1 = (QuotesMode.QuotesProfile)bf1.Deserialize(file1);
 					file1.Close();
 
@@ -335,7 +339,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.QuotesTwo:
 				if (File.Exists(Application.persistentDataPath + "/quotesTwoPath.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/quotesTwoPath.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/quotesTwoPath.dat", FileMode.Open);
 					QuotesMode.QuotesProfile qp1 = (QuotesMode.QuotesProfile)bf1.Deserialize(file1);
 					file1.Close();
 
@@ -355,7 +359,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.QuotesThree:
 				if (File.Exists(Application.persistentDataPath + "/quotesThreePath.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/quotesThreePath.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/quotesThreePath.dat", FileMode.Open);
 					QuotesMode.QuotesProfile qp1 = (QuotesMode.QuotesProfile)bf1.Deserialize(file1);
 					file1.Close();
 
@@ -375,7 +379,7 @@ public class ModeButtonUI : MonoBehaviour {
 			case Controller.Bundle.QuotesFour:
 				if (File.Exists(Application.persistentDataPath + "/quotesFourPath.dat")){
 					BinaryFormatter bf1 = new BinaryFormatter();
-					FileStream file1 = File.Open(Application.persistentDataPath + "/quotesFourPath.dat", FileMode.Open);
+					using FileStream file1 = File.Open(Application.persistentDataPath + "/quotesFourPath.dat", FileMode.Open);
 					QuotesMode.QuotesProfile qp1 = (QuotesMode.QuotesProfile)bf1.Deserialize(file1);
 					file1.Close();
 

@@ -61,7 +61,7 @@ public class ProfileCreationUI : MonoBehaviour {
             UserProfile up = Controller.INSTANCE.GetCurrentUserProfile();
             up.profileName = profName;
             up.profileAvatarID = profileAvatarID;
-            up.profileSentOnline = true;
+            up.profileSentOnline = false; // UploadProfile sets it once the server has the profile
             up.SaveUserData();
         }
         else
@@ -93,6 +93,12 @@ public class ProfileCreationUI : MonoBehaviour {
 
         if (profPost.error != null)
             print("ERROR: " + profPost.error);
+        else
+        {
+            UserProfile up = Controller.INSTANCE.GetCurrentUserProfile();
+            up.profileSentOnline = true;
+            up.SaveUserData();
+        }
     }
 
     /// <summary>

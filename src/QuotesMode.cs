@@ -315,7 +315,7 @@ public class QuotesMode : MonoBehaviour {
         string subject = SmartLocalization.LanguageManager.Instance.GetTextValue("Skins.modeCompleteSubject");
         string message = SmartLocalization.LanguageManager.Instance.GetTextValue("Quotes.modeCompleteCommentOne") + quoteModeNumber + " W: " + correct + "/L: " + incorrect + SmartLocalization.LanguageManager.Instance.GetTextValue("Skins.modeCompleteCommentTwo");
 
-        yield return new WaitForSeconds(0.1f);
+        yield return new WaitForEndOfFrame();
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, true);
         texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         texture.Apply();
@@ -329,7 +329,7 @@ public class QuotesMode : MonoBehaviour {
         string subject = SmartLocalization.LanguageManager.Instance.GetTextValue("Skins.shareSubject");
         string message = SmartLocalization.LanguageManager.Instance.GetTextValue("Quotes.shareComment");
 
-        yield return new WaitForSeconds(0.1f);
+        yield return new WaitForEndOfFrame();
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, true);
         texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         texture.Apply();
@@ -385,7 +385,7 @@ public class QuotesMode : MonoBehaviour {
     // Load and Save Profile Methods
     void LoadQuoteProfile() {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(Application.persistentDataPath + quoteProfilePath, FileMode.Open);
+        using FileStream file = File.Open(Application.persistentDataPath + quoteProfilePath, FileMode.Open);
         QuotesProfile quotesProfile = (QuotesProfile)bf.Deserialize(file);
         file.Close();
 

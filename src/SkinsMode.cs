@@ -150,10 +150,10 @@ public class SkinsMode : MonoBehaviour {
 		// saved straight away.
 		EnableGuesses();
 		SaveSkinProfile();
-		StartCoroutine(ResetColor());
+		StartCoroutine(ResetColor(buttonPressed));
 	}
 	 
-	private IEnumerator ResetColor(){
+	private IEnumerator ResetColor(Button pressed){
 		yield return new WaitForSeconds(2f);
 		 
 		// Only undoes the red if still red, so a correct guess made within the two seconds keeps
@@ -161,7 +161,9 @@ public class SkinsMode : MonoBehaviour {
 		if(contentPanel.GetComponent<Image>().color == incorrectColor && numberPanel.GetComponent<Image>().color == incorrectColor){
 			contentPanel.GetComponent<Image>().color = defaultColor;
 			numberPanel.GetComponent<Image>().color = defaultColor;
-			buttonPressed.GetComponent<Image>().color = buttonColor;
+		}
+		if(pressed.GetComponent<Image>().color == incorrectColor){
+			pressed.GetComponent<Image>().color = buttonColor;
 		}
 	}
 	 
@@ -324,8 +326,8 @@ public class SkinsMode : MonoBehaviour {
 			" W: " + correctGuesses + "/L: " +  incorrectGuesses + 
 				LanguageManager.Instance.GetTextValue("Skins.modeCompleteCommentTwo");
 		 
-		// The short wait lets the frame render before ReadPixels reads the screen.
-		yield return new WaitForSeconds (0.1f);
+		// Waiting for the end of the frame lets it render before ReadPixels reads the screen.
+		yield return new WaitForEndOfFrame ();
 		 
 		Texture2D texture= new Texture2D(width, height, TextureFormat.RGB24, true);
 		texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
@@ -433,7 +435,7 @@ public class SkinsMode : MonoBehaviour {
 	 
 	private void LoadSkinProfile(){
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
-		FileStream file = File.Open(Application.persistentDataPath + skinProfilePath, FileMode.Open);
+		using FileStream file = File.Open(Application.persistentDataPath + skinProfilePath, FileMode.Open);
 		 
 		SkinProfile profileData = (SkinProfile)binaryFormatter.Deserialize(file);
 		file.Close();

@@ -75,20 +75,19 @@ public class UserProfile : MonoBehaviour {
 		WWW profPost = new WWW(profileURL);
 		yield return profPost;
 
-		profileSentOnline = true;
-		SaveUserData ();
-		
 		if (profPost.error != null) {
 			print ("ERROR: " + profPost.error);
 		} else {
 			// Profile successfully sent
+			profileSentOnline = true;
+			SaveUserData ();
 		}
 	}
 
 	public void LoadUserData() {
 		BinaryFormatter bF = new BinaryFormatter ();
 		bF.Binder = new UserDataBinder ();
-		FileStream workingFile = File.Open (Application.persistentDataPath + PROFILE_DATA_PATH, FileMode.Open);
+		using FileStream workingFile = File.Open (Application.persistentDataPath + PROFILE_DATA_PATH, FileMode.Open);
 		UserData userData = (UserData)bF.Deserialize (workingFile);
 		workingFile.Close ();
 

@@ -124,6 +124,9 @@ namespace UnityEngine {
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
+	/// <summary>Nothing is drawn here, so a routine waiting for the end of the frame goes on at the next step.</summary>
+	public class WaitForEndOfFrame { }
+
 	public static class Engine {
 		public const double FrameTime = 0.05;
 		public static double time;

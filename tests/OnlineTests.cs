@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class OnlineTests : GameTest {
@@ -11,12 +13,29 @@ public class OnlineTests : GameTest {
 		Assert.Equal(new[] { "profile: BOB picture 1" }, server.Profiles);
 		Assert.True(SavedProfile().profileSentOnline);
 		Assert.NotNull(Line("Menu/Name"));
+
+		// The server goes away after the network check answered: the upload fails.
+		File.Delete(Path.Combine(dataDir, "userData.dat"));
+		Game.Start();
+		Run("wait 2", "type Profile/Name cy", "click Profile/Avatars/Avatar(Clone)[3]");
+		server.Stop();
+		Assert.Contains("ERROR: ", Run("click Profile/Create", "wait 0.1"));
+		Assert.NotNull(Line("Menu/Name"));
+		Assert.False(SavedProfile().profileSentOnline);
 	}
 
 	[Fact]
 	public void AProfileSavedOfflineIsUploadedOnceTheNetworkIsVerifiedAtTheNextStart() {
 		StartWithProfile(sent: false);
 		Assert.False(SavedProfile().profileSentOnline);
+		Online();
+		// With no proxy the check on this machine still answers, but the upload cannot reach the profile server.
+		Environment.SetEnvironmentVariable("HTTP_PROXY", null);
+		Game.Start();
+		Assert.Contains("ERROR: ", Run("wait 0.5"));
+		Assert.False(SavedProfile().profileSentOnline);
+
+		server.Stop();
 		Online();
 		Game.Start();
 		Run("wait 0.5");
@@ -42,6 +61,11 @@ public class OnlineTests : GameTest {
 		Assert.Matches("Download text=\"[0-9]+%\"$", Line("Menu/ModeList/SkinsOne/Download"));
 		Run("wait 0.5");
 		Assert.Matches("^Skins/ContentPanel/Picture image=[a-z]+_skin[0-9]$", Line("Skins/ContentPanel/Picture"));
+
+		Application.platform = RuntimePlatform.WindowsPlayer;
+		Run("click Skins/Home", "click Menu/Modes", "click Menu/ModeList/SkinsTwo", "wait 0.5");
+		Assert.NotNull(Line("Skins/Title"));
+		Application.platform = RuntimePlatform.Android;
 
 		Environment.SetEnvironmentVariable("NET_CHECK_URL", null);
 		Run("wait 3", "click Skins/Home", "click Menu/Modes", "click Menu/ModeList/SkinsOne");

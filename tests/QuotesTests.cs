@@ -33,11 +33,11 @@ public class QuotesTests : GameTest {
 		Assert.Equal((" 23/23", " 1/23"), (Text("Menu/ModeList/QuotesThree/Progress"), Text("Menu/ModeList/QuotesFour/Progress")));
 		Run("click Menu/ModeList/QuotesThree");
 		Assert.Equal(("Quotes Three", "23", "\"" + Heroes[22].heroQuotes[2].quoteName + "\""), (Text("Quotes/Title"), Text("Quotes/Number"), Text("Quotes/ContentPanel/Quote")));
-		Assert.EndsWith("share: Which one is it? | Who said this? Help me out! | picture 720x1280", Run("click Quotes/Share", "wait 0.1"));
+		Assert.EndsWith("share: Which one is it? | Who said this? Help me out! | picture 720x1280", Run("click Quotes/Share"));
 
 		Assert.Contains("audio: victory", RightAnswer());
 		Assert.Equal("Mode complete!", Text("Quotes/ContentPanel/Quote"));
-		Assert.EndsWith("share: Pack complete | I completed Quotes pack 3 W: 21/L: 1 in the hero quiz! | picture 720x1280", Run("click Quotes/Share", "wait 0.1"));
+		Assert.EndsWith("share: Pack complete | I completed Quotes pack 3 W: 21/L: 1 in the hero quiz! | picture 720x1280", Run("click Quotes/Share"));
 
 		Run("click Quotes/Reset", "answer yes");
 		Assert.Equal(("1", "0"), (Text("Quotes/Number"), Text("Quotes/Correct")));

@@ -55,7 +55,7 @@ public class SkinsTests : GameTest {
 		Assert.Contains("audio: victory", RightAnswer());
 		Assert.Null(Line("Skins/Option0"));
 		Assert.Equal(("Mode complete!", "31", "victory"), (Text("Skins/Complete"), Text("Skins/NumberPanel/Number"), Picture("Skins/ContentPanel/Picture")));
-		Assert.EndsWith("share: Pack complete | I completed Skins pack 1 W: 31/L: 2 in the hero quiz! | picture 720x1280", Run("click Skins/Share", "wait 0.1"));
+		Assert.EndsWith("share: Pack complete | I completed Skins pack 1 W: 31/L: 2 in the hero quiz! | picture 720x1280", Run("click Skins/Share"));
 
 		Run("click Skins/Reset", "answer yes");
 		Assert.Equal(("1", "0"), (Text("Skins/NumberPanel/Number"), Text("Skins/Correct")));
