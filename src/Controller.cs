@@ -101,7 +101,7 @@ public class Controller : MonoBehaviour {
 		yield return new WaitForSeconds (2f);
 
 		if (currentUserProfile.profileExists) {
-			SceneManager.LoadScene (2);
+			SceneManager.LoadScene ((int)SceneCode.MENU);
 		} else {
 			SceneManager.LoadScene (1);
 		}

@@ -261,7 +261,7 @@ public class SkinsMode : MonoBehaviour {
 	 
 	private void LateUpdate(){
 		if(Input.GetKeyDown(KeyCode.Escape)){
-			Controller.INSTANCE.MoveToScene(2);
+			Controller.INSTANCE.MoveToScene((int)Controller.SceneCode.MENU);
 		}
 	}
 	 
@@ -271,7 +271,7 @@ public class SkinsMode : MonoBehaviour {
 	private void ResetMode(){	
 		if(File.Exists(Application.persistentDataPath + skinProfilePath)){
 			File.Delete(Application.persistentDataPath + skinProfilePath);
-			Controller.INSTANCE.MoveToScene(4);
+			Controller.INSTANCE.MoveToScene((int)Controller.SceneCode.SKINS_MODE);
 		}
 	}
 	 
@@ -285,7 +285,7 @@ public class SkinsMode : MonoBehaviour {
 	}
 	 
 	public void BackToHome(){
-		Controller.INSTANCE.MoveToScene(2);
+		Controller.INSTANCE.MoveToScene((int)Controller.SceneCode.MENU);
 	}
 	 
 	/// <summary>
