@@ -59,8 +59,7 @@ public class ABHolder {
 				yield break;
 			}
 			ABDownloading = false;
-			AssetBundle bundle = ABwww.assetBundle;
-			assetBundle = bundle;
+			assetBundle = ABwww.assetBundle;
 			ABReady = true;
 		}
 

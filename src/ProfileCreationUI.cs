@@ -23,7 +23,7 @@ public class ProfileCreationUI : MonoBehaviour {
     {
         for (int i = 0; i < availableAvatars.Count; i++)
         {
-            GameObject aObj = Instantiate(profileAvatarPrefab, profileAvatarPanel.transform) as GameObject;
+            GameObject aObj = Instantiate(profileAvatarPrefab, profileAvatarPanel.transform);
             aObj.GetComponent<AvatarUI>().myAvatar = availableAvatars[i];
         }
     }

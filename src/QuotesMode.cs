@@ -319,9 +319,8 @@ public class QuotesMode : MonoBehaviour {
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, true);
         texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         texture.Apply();
-        Texture2D snapshot = texture;
 
-        AndroidSocialGate.StartShareIntent(subject, message, snapshot, string.Empty);
+        AndroidSocialGate.StartShareIntent(subject, message, texture, string.Empty);
     }
     
     public IEnumerator TakeSnapshot(int width, int height) {
@@ -333,9 +332,8 @@ public class QuotesMode : MonoBehaviour {
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, true);
         texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         texture.Apply();
-        Texture2D snapshot = texture;
 
-        AndroidSocialGate.StartShareIntent(subject, message, snapshot, string.Empty);
+        AndroidSocialGate.StartShareIntent(subject, message, texture, string.Empty);
     }
 
     // This will disable all of the hero guess buttons

@@ -13,7 +13,7 @@ using SmartLocalization;
 /// </summary>
 public class SkinsMode : MonoBehaviour {
 
-	public System.Collections.Generic.List<Hero> myHeroes;
+	public List<Hero> myHeroes;
 	public List<HeroSkin> mySkins;
 	public int mySkinsIndex;
 	public int correctGuesses;
@@ -333,9 +333,7 @@ public class SkinsMode : MonoBehaviour {
 		texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 		texture.Apply();
 		 
-		Texture2D snapshot = texture;
-		 
-		AndroidSocialGate.StartShareIntent(subject, message, snapshot, string.Empty);
+		AndroidSocialGate.StartShareIntent(subject, message, texture, string.Empty);
 	}
 	 
 	private void WinMode(){
