@@ -197,19 +197,19 @@ public class ModeButtonUI : MonoBehaviour {
 		switch(modeType){
 			case Controller.Bundle.HeroesMode:
 				if (File.Exists(Application.persistentDataPath + "/heroProfile.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/heroProfile.dat", FileMode.Open);
-					HeroesMode.HeroProfile hp1 = (HeroesMode.HeroProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/heroProfile.dat", FileMode.Open);
+					HeroesMode.HeroProfile hp = (HeroesMode.HeroProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(hp1.index >= hp1.heroes.Count){
-						current = hp1.heroes.Count.ToString();
+					if(hp.index >= hp.heroes.Count){
+						current = hp.heroes.Count.ToString();
 					}else{
-						current = (hp1.index + 1).ToString();
+						current = (hp.index + 1).ToString();
 					}
 
-					int toMake = Controller.INSTANCE.GetComponent<HeroesDB>().heroes.Count - hp1.heroes.Count;
-					total = (hp1.heroes.Count + toMake).ToString();
+					int toMake = Controller.INSTANCE.GetComponent<HeroesDB>().heroes.Count - hp.heroes.Count;
+					total = (hp.heroes.Count + toMake).ToString();
 				}else{
 					current = "1";
 					total = Controller.INSTANCE.GetComponent<HeroesDB>().heroes.Count.ToString();
@@ -218,18 +218,18 @@ public class ModeButtonUI : MonoBehaviour {
 
 			case Controller.Bundle.SkinsOne:
 				if (File.Exists(Application.persistentDataPath + "/skinsOnePath.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsOnePath.dat", FileMode.Open);
-					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/skinsOnePath.dat", FileMode.Open);
+					SkinsMode.SkinProfile sp = (SkinsMode.SkinProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(sp1.index >= sp1.skins.Count){
-						current = sp1.skins.Count.ToString();
+					if(sp.index >= sp.skins.Count){
+						current = sp.skins.Count.ToString();
 					}else{
-						current = (sp1.index + 1).ToString();
+						current = (sp.index + 1).ToString();
 					}
 
-					total = sp1.skins.Count.ToString();
+					total = sp.skins.Count.ToString();
 				}else{
 					current = "1";
 					total = "31";
@@ -238,18 +238,18 @@ public class ModeButtonUI : MonoBehaviour {
 
 			case Controller.Bundle.SkinsTwo:
 				if (File.Exists(Application.persistentDataPath + "/skinsTwoPath.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsTwoPath.dat", FileMode.Open);
-					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/skinsTwoPath.dat", FileMode.Open);
+					SkinsMode.SkinProfile sp = (SkinsMode.SkinProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(sp1.index >= sp1.skins.Count){
-						current = sp1.skins.Count.ToString();
+					if(sp.index >= sp.skins.Count){
+						current = sp.skins.Count.ToString();
 					}else{
-						current = (sp1.index + 1).ToString();
+						current = (sp.index + 1).ToString();
 					}
 
-					total = sp1.skins.Count.ToString();
+					total = sp.skins.Count.ToString();
 				}else{
 					current = "1";
 					total = "31";
@@ -258,18 +258,18 @@ public class ModeButtonUI : MonoBehaviour {
 
 			case Controller.Bundle.SkinsThree:
 				if (File.Exists(Application.persistentDataPath + "/skinsThreePath.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsThreePath.dat", FileMode.Open);
-					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/skinsThreePath.dat", FileMode.Open);
+					SkinsMode.SkinProfile sp = (SkinsMode.SkinProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(sp1.index >= sp1.skins.Count){
-						current = sp1.skins.Count.ToString();
+					if(sp.index >= sp.skins.Count){
+						current = sp.skins.Count.ToString();
 					}else{
-						current = (sp1.index + 1).ToString();
+						current = (sp.index + 1).ToString();
 					}
 
-					total = sp1.skins.Count.ToString();
+					total = sp.skins.Count.ToString();
 				}else{
 					current = "1";
 					total = "33";
@@ -278,18 +278,18 @@ public class ModeButtonUI : MonoBehaviour {
 
 			case Controller.Bundle.SkinsFour:
 				if (File.Exists(Application.persistentDataPath + "/skinsFourPath.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsFourPath.dat", FileMode.Open);
-					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/skinsFourPath.dat", FileMode.Open);
+					SkinsMode.SkinProfile sp = (SkinsMode.SkinProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(sp1.index >= sp1.skins.Count){
-						current = sp1.skins.Count.ToString();
+					if(sp.index >= sp.skins.Count){
+						current = sp.skins.Count.ToString();
 					}else{
-						current = (sp1.index + 1).ToString();
+						current = (sp.index + 1).ToString();
 					}
 
-					total = sp1.skins.Count.ToString();
+					total = sp.skins.Count.ToString();
 				}else{
 					current = "1";
 					total = "33";
@@ -298,18 +298,18 @@ public class ModeButtonUI : MonoBehaviour {
 
 			case Controller.Bundle.YOTR:
 				if (File.Exists(Application.persistentDataPath + "/skinsYOTR.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/skinsYOTR.dat", FileMode.Open);
-					SkinsMode.SkinProfile sp1 = (SkinsMode.SkinProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/skinsYOTR.dat", FileMode.Open);
+					SkinsMode.SkinProfile sp = (SkinsMode.SkinProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(sp1.index >= sp1.skins.Count){
-						current = sp1.skins.Count.ToString();
+					if(sp.index >= sp.skins.Count){
+						current = sp.skins.Count.ToString();
 					}else{
-						current = (sp1.index + 1).ToString();
+						current = (sp.index + 1).ToString();
 					}
 
-					total = sp1.skins.Count.ToString();
+					total = sp.skins.Count.ToString();
 				}else{
 					current = "1";
 					total = "13";
@@ -318,18 +318,18 @@ public class ModeButtonUI : MonoBehaviour {
 
 			case Controller.Bundle.QuotesOne:
 				if (File.Exists(Application.persistentDataPath + "/quotesOnePath.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/quotesOnePath.dat", FileMode.Open);
-					QuotesMode.QuotesProfile qp1 = (QuotesMode.QuotesProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/quotesOnePath.dat", FileMode.Open);
+					QuotesMode.QuotesProfile qp = (QuotesMode.QuotesProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(qp1.index >= qp1.quotes.Count){
-						current = qp1.quotes.Count.ToString();
+					if(qp.index >= qp.quotes.Count){
+						current = qp.quotes.Count.ToString();
 					}else{
-						current = (qp1.index + 1).ToString();
+						current = (qp.index + 1).ToString();
 					}
 
-					total = qp1.quotes.Count.ToString();
+					total = qp.quotes.Count.ToString();
 				}else{
 					current = "1";
 					total = "23";
@@ -338,18 +338,18 @@ public class ModeButtonUI : MonoBehaviour {
 
 			case Controller.Bundle.QuotesTwo:
 				if (File.Exists(Application.persistentDataPath + "/quotesTwoPath.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/quotesTwoPath.dat", FileMode.Open);
-					QuotesMode.QuotesProfile qp1 = (QuotesMode.QuotesProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/quotesTwoPath.dat", FileMode.Open);
+					QuotesMode.QuotesProfile qp = (QuotesMode.QuotesProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(qp1.index >= qp1.quotes.Count){
-						current = qp1.quotes.Count.ToString();
+					if(qp.index >= qp.quotes.Count){
+						current = qp.quotes.Count.ToString();
 					}else{
-						current = (qp1.index + 1).ToString();
+						current = (qp.index + 1).ToString();
 					}
 
-					total = qp1.quotes.Count.ToString();
+					total = qp.quotes.Count.ToString();
 				}else{
 					current = "1";
 					total = "23";
@@ -358,18 +358,18 @@ public class ModeButtonUI : MonoBehaviour {
 
 			case Controller.Bundle.QuotesThree:
 				if (File.Exists(Application.persistentDataPath + "/quotesThreePath.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/quotesThreePath.dat", FileMode.Open);
-					QuotesMode.QuotesProfile qp1 = (QuotesMode.QuotesProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/quotesThreePath.dat", FileMode.Open);
+					QuotesMode.QuotesProfile qp = (QuotesMode.QuotesProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(qp1.index >= qp1.quotes.Count){
-						current = qp1.quotes.Count.ToString();
+					if(qp.index >= qp.quotes.Count){
+						current = qp.quotes.Count.ToString();
 					}else{
-						current = (qp1.index + 1).ToString();
+						current = (qp.index + 1).ToString();
 					}
 
-					total = qp1.quotes.Count.ToString();
+					total = qp.quotes.Count.ToString();
 				}else{
 					current = "1";
 					total = "23";
@@ -378,18 +378,18 @@ public class ModeButtonUI : MonoBehaviour {
 
 			case Controller.Bundle.QuotesFour:
 				if (File.Exists(Application.persistentDataPath + "/quotesFourPath.dat")){
-					BinaryFormatter bf1 = new BinaryFormatter();
-					using FileStream file1 = File.Open(Application.persistentDataPath + "/quotesFourPath.dat", FileMode.Open);
-					QuotesMode.QuotesProfile qp1 = (QuotesMode.QuotesProfile)bf1.Deserialize(file1);
-					file1.Close();
+					BinaryFormatter bf = new BinaryFormatter();
+					using FileStream file = File.Open(Application.persistentDataPath + "/quotesFourPath.dat", FileMode.Open);
+					QuotesMode.QuotesProfile qp = (QuotesMode.QuotesProfile)bf.Deserialize(file);
+					file.Close();
 
-					if(qp1.index >= qp1.quotes.Count){
-						current = qp1.quotes.Count.ToString();
+					if(qp.index >= qp.quotes.Count){
+						current = qp.quotes.Count.ToString();
 					}else{
-						current = (qp1.index + 1).ToString();
+						current = (qp.index + 1).ToString();
 					}
 
-					total = qp1.quotes.Count.ToString();
+					total = qp.quotes.Count.ToString();
 				}else{
 					current = "1";
 					total = "23";
