@@ -73,18 +73,18 @@ public class Controller : MonoBehaviour {
 	}
 
 	public ABHolder GetAssetBundle(Bundle bundle) {
-		ABHolder finalASHolder = new ABHolder ();
+		ABHolder finalABHolder = new ABHolder ();
 
 		List<ABHolder> bundles = GetComponent<ABDB> ().assetBundles;
 
 		for (int i = 0; i < bundles.Count; i++) {
 			if (bundles [i].ABBundle == bundle) {
-				finalASHolder = bundles [i];
+				finalABHolder = bundles [i];
 				break;
 			}
 		}
 
-		return finalASHolder;
+		return finalABHolder;
 	}
 
 	public void SetCurrentAB(AssetBundle aB) {

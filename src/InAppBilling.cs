@@ -46,13 +46,13 @@ public class InAppBilling : MonoBehaviour {
 
 		if(result.IsSuccess) {
 			AndroidInAppPurchaseManager.Client.RetrieveProducDetails ();
-			AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinised;
+			AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinished;
 		} else {
 
 		}
 	}
 
-	private void OnRetrieveProductsFinised (BillingResult result) {
+	private void OnRetrieveProductsFinished (BillingResult result) {
 
 	}
 

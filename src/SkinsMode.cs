@@ -97,13 +97,13 @@ public class SkinsMode : MonoBehaviour {
 	public void GuessInput(int id){
 		DisableGuesses();
 		 
-		string button = guessOptions[id];
+		string guess = guessOptions[id];
 		 
 		buttonPressed = options[id];
 		 
 		// The first alias is always the right answer; SetButtons shuffles the display order, not
 		// the source list.
-		if(button.Equals(mySkins[mySkinsIndex].skinAlias[0])){
+		if(guess.Equals(mySkins[mySkinsIndex].skinAlias[0])){
 			CorrectGuess();
 		}else{
 			IncorrectGuess();
@@ -304,11 +304,11 @@ public class SkinsMode : MonoBehaviour {
 		// During play only the current picture is shared; after completion the whole screen is
 		// captured instead.
 		if(!modeComplete){
-			Sprite referral = guessContent.sprite;
+			Sprite sprite = guessContent.sprite;
 			// The sprite may be part of an atlas, so only its textureRect pixels are copied into a
 			// new texture.
-			Texture2D snapshot = new Texture2D((int)referral.rect.width, (int)referral.rect.height);
-			Color[] pixels = referral.texture.GetPixels((int)referral.textureRect.x, (int)referral.textureRect.y, (int)referral.textureRect.width, (int)referral.textureRect.height);         
+			Texture2D snapshot = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
+			Color[] pixels = sprite.texture.GetPixels((int)sprite.textureRect.x, (int)sprite.textureRect.y, (int)sprite.textureRect.width, (int)sprite.textureRect.height);         
 			snapshot.SetPixels(pixels);
 			snapshot.Apply();
 			string shareSubject = LanguageManager.Instance.GetTextValue("Skins.shareSubject");
@@ -446,7 +446,7 @@ public class SkinsMode : MonoBehaviour {
 	}
 	 
 	private void SaveSkinProfile(){
-		BinaryFormatter binaryFormmater = new BinaryFormatter();
+		BinaryFormatter binaryFormatter = new BinaryFormatter();
 		// File.Create overwrites the whole previous save each time.
 		FileStream file = File.Create(Application.persistentDataPath + skinProfilePath);
 		 
@@ -455,7 +455,7 @@ public class SkinsMode : MonoBehaviour {
 		profileData.skins = mySkins;
 		profileData.correct = correctGuesses;
 		profileData.incorrect = incorrectGuesses;
-		binaryFormmater.Serialize(file, profileData);
+		binaryFormatter.Serialize(file, profileData);
 		file.Close();
 	}
 }
