@@ -9,7 +9,6 @@ public class Controller : MonoBehaviour {
 	public static Controller INSTANCE;
 
 	public enum Bundle {HeroesMode, SkinsOne, SkinsTwo, SkinsThree, QuotesOne, QuotesTwo, SkinsFour, YOTR, QuotesThree, QuotesFour};
-	public enum Scene {MAIN_MENU = 2, HEROES_MODE = 3, QUOTES_MODE = 5};
 	public enum SceneCode {MENU = 2, HEROES_MODE = 3, SKINS_MODE = 4, QUOTES_MODE = 5};
 
 	// Localization

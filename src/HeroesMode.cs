@@ -229,14 +229,14 @@ public class HeroesMode : MonoBehaviour {
 
     void LateUpdate() {
         if (Input.GetKeyDown(KeyCode.Escape)) {
-            Controller.INSTANCE.MoveToScene((int) Controller.Scene.MAIN_MENU);
+            Controller.INSTANCE.MoveToScene((int) Controller.SceneCode.MENU);
         }
     }
 
     void ResetMode() {
         if (File.Exists(Application.persistentDataPath + HERO_PROFILE_PATH)) {
             File.Delete(Application.persistentDataPath + HERO_PROFILE_PATH);
-            Controller.INSTANCE.MoveToScene((int) Controller.Scene.HEROES_MODE);
+            Controller.INSTANCE.MoveToScene((int) Controller.SceneCode.HEROES_MODE);
         }
     }
 
@@ -268,7 +268,7 @@ public class HeroesMode : MonoBehaviour {
 
     // Button to return back to Main Menu
     public void BackToHome() {
-        Controller.INSTANCE.MoveToScene((int)Controller.Scene.MAIN_MENU);
+        Controller.INSTANCE.MoveToScene((int)Controller.SceneCode.MENU);
     }
 
     void IncorrectGuess() {

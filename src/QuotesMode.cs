@@ -139,7 +139,7 @@ public class QuotesMode : MonoBehaviour {
 
     void LateUpdate() {
         if (Input.GetKeyDown(KeyCode.Escape)) {
-            Controller.INSTANCE.MoveToScene((int) Controller.Scene.MAIN_MENU);
+            Controller.INSTANCE.MoveToScene((int) Controller.SceneCode.MENU);
         }
     }
 
@@ -182,7 +182,7 @@ public class QuotesMode : MonoBehaviour {
         if (File.Exists(Application.persistentDataPath + quoteProfilePath)) {
             File.Delete(Application.persistentDataPath + quoteProfilePath);
             // Move to quotes mode
-            Controller.INSTANCE.MoveToScene((int) Controller.Scene.QUOTES_MODE);
+            Controller.INSTANCE.MoveToScene((int) Controller.SceneCode.QUOTES_MODE);
         }
     }
 
@@ -207,7 +207,7 @@ public class QuotesMode : MonoBehaviour {
 
     // Button to return back to Main Menu
     public void BackToHome() {
-        Controller.INSTANCE.MoveToScene((int)Controller.Scene.MAIN_MENU);
+        Controller.INSTANCE.MoveToScene((int)Controller.SceneCode.MENU);
     }
 
     // Attempt a guess -> passes in a hero id which relates to the index in the list
