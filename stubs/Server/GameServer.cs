@@ -72,9 +72,9 @@ public class GameServer {
 		}
 	}
 
-	/// <summary>Serves on 127.0.0.1 at the port given (GAME_SERVER_PORT, else 8080) until stopped.</summary>
+	/// <summary>Serves on 127.0.0.1 at the port given (else 8080) until stopped.</summary>
 	public static void Main(string[] args) {
-		int port = int.Parse(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "8080");
+		int port = int.Parse(args.Length > 0 ? args[0] : "8080");
 		new GameServer(port).Start();
 		Console.WriteLine("game server on 127.0.0.1:" + port);
 		Thread.Sleep(Timeout.Infinite);
